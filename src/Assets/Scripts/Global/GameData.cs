@@ -119,7 +119,7 @@ public class GameData
     {
         get
         {
-            return PlayerPrefs.GetFloat("OfflineIncome");
+            return PlayerPrefs.GetFloat("OfflineIncome", 1);
         }
         set
         {
@@ -134,7 +134,7 @@ public class GameData
     {
         get
         {
-            return PlayerPrefs.GetInt("Level");
+            return PlayerPrefs.GetInt("Level", 1);
         }
         set
         {
@@ -158,7 +158,7 @@ public class GameData
     {
         get
         {
-            return PlayerPrefs.GetInt("UpgradeLevel_FireSpeed");
+            return PlayerPrefs.GetInt("UpgradeLevel_FireSpeed", 1);
         }
         set
         {
@@ -170,7 +170,7 @@ public class GameData
     {
         get
         {
-            return PlayerPrefs.GetInt("UpgradeLevel_FirePower");
+            return PlayerPrefs.GetInt("UpgradeLevel_FirePower", 1);
         }
         set
         {
@@ -242,7 +242,7 @@ public class GameData
     {
         get
         {
-            return PlayerPrefs.GetFloat("difficultyBase");
+            return PlayerPrefs.GetFloat("difficultyBase", 50);
         }
         set
         {

@@ -1,0 +1,9 @@
+public enum GameStates
+{
+    Home,
+    WaitingStart,
+    GameStart,
+    GamePause,
+    WaitingForRevive,
+    GameWin
+}
