@@ -114,7 +114,23 @@ public static class Scene
         gold.AddComponent<Collider2D>();
         gold.AddComponent<Gold>();
         GameObject popup = Engine.NewPrefab("Prefabs/PopupScore");
+        popup.AddComponent<PopupAnimation>();
         Label("Score", popup);
+    }
+
+    // The popup prefab's animation: it shows for a second and is gone.
+    class PopupAnimation : MonoBehaviour
+    {
+        public float life = 1f;
+
+        void Update()
+        {
+            life -= Time.deltaTime;
+            if (life <= 0)
+            {
+                Destroy(gameObject);
+            }
+        }
     }
 
     static GameObject Child(string name, GameObject parent)
