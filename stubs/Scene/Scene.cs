@@ -125,7 +125,7 @@ public static class Scene
 
         void Update()
         {
-            life -= Time.deltaTime;
+            life -= Time.unscaledDeltaTime;
             if (life <= 0)
             {
                 Destroy(gameObject);
@@ -136,6 +136,10 @@ public static class Scene
     static GameObject Child(string name, GameObject parent)
     {
         GameObject go = new GameObject(name);
+        if (name.StartsWith("TipsToContinue"))
+        {
+            go.transform.localScale = new Vector3(0, 0, 0);
+        }
         go.transform.SetParent(parent == null ? null : parent.transform);
         return go;
     }
