@@ -1,6 +1,7 @@
 // Stand-in for the Unity scene and prefabs, which are not in this repository: builds the objects that the
 // scripts look up, their components and inspector values, and registers the prefabs with Resources.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -95,6 +96,35 @@ public static class Scene
         new GameObject("AdsManager").AddComponent<AdsManager>();
         new GameObject("SDKArgsEventHandle").AddComponent<SDKArgsEventHandle>();
         new GameObject("ShareManager").AddComponent<ShareManager>();
+    }
+
+    // A physics contact: OnTriggerEnter2D (or OnCollisionEnter2D) on the first object named or tagged target whose
+    // collider is on, from the collider of the object named or tagged other, or from a bare collider of that name.
+    public static bool Contact(bool trigger, string target, string other)
+    {
+        GameObject hit = Engine.Scene().FirstOrDefault(go => (go.name == target || go.tag == target) && !Engine.Destroying(go)
+            && (go.GetComponent<Collider2D>() == null || go.GetComponent<Collider2D>().enabled));
+        if (hit == null)
+        {
+            return false;
+        }
+        GameObject source = Engine.Scene().FirstOrDefault(go => go.name == other || go.tag == other);
+        Collider2D collider = source == null ? null : source.GetComponent<Collider2D>();
+        if (collider == null)
+        {
+            GameObject bare = new GameObject(other);
+            collider = bare.AddComponent<Collider2D>();
+            Object.Destroy(bare);
+        }
+        if (trigger)
+        {
+            Engine.Contact(hit, "OnTriggerEnter2D", collider);
+        }
+        else
+        {
+            Engine.Contact(hit, "OnCollisionEnter2D", new Collision2D { collider = collider });
+        }
+        return true;
     }
 
     static void BuildPrefabs()

@@ -323,7 +323,7 @@ public class GameController : MonoBehaviour
                 {
                     HomePageManager.Instance.gameOver_RewardCoin.text = bonus.ToString();
                 }
-                else if (bonus >= 1000 && totalGold < 100000)
+                else if (bonus >= 1000 && bonus < 100000)
                 {
                     HomePageManager.Instance.gameOver_RewardCoin.text = (bonus / 1000f).ToString("f2") + "K";
                 }
