@@ -48,7 +48,7 @@ namespace UnityEngine
                 string body = new StreamReader(context.Request.InputStream).ReadToEnd();
                 Dictionary<string, string> form = body.Split('&', StringSplitOptions.RemoveEmptyEntries)
                     .Select(pair => pair.Split('=')).ToDictionary(p => WebUtility.UrlDecode(p[0]), p => WebUtility.UrlDecode(p.Length > 1 ? p[1] : ""));
-                string answer = Answer(context.Request.Url.AbsolutePath, context.Request.QueryString["gameId"], form);
+                string answer = Answer(context.Request.Url.AbsolutePath, form);
                 lock (received)
                 {
                     received.Add(context.Request.Url.PathAndQuery + " " + body + " -> " + answer);
@@ -60,12 +60,12 @@ namespace UnityEngine
             }
         }
 
-        string Answer(string path, string gameId, Dictionary<string, string> form)
+        string Answer(string path, Dictionary<string, string> form)
         {
             switch (path)
             {
                 case "/xiaopao/getAdvNum":
-                    return string.IsNullOrEmpty(gameId) ? "failed" : advNum.ToString();
+                    return advNum.ToString();
                 case "/task/completeTheTask":
                     bool complete = new[] { "gameId", "deviceInfo", "taskId" }.All(k => form.TryGetValue(k, out string v) && v != "");
                     return complete && devices.Contains(form["deviceInfo"]) ? "succeed" : "failed";

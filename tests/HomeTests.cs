@@ -6,7 +6,7 @@ using Xunit;
 public class HomeTests : GameTest
 {
     [Fact]
-    public void OfflineIncomeIsTheWholeMinutesAwayAndIsCollectedOnceWithNoAd()
+    public void OfflineIncomeIsTheWholeMinutesAwayAtStartOrAfterAFailedAdAndIsCollectedOnceWithNoAd()
     {
         PlayerPrefs.SetString("LoginTime", DateTime.Now.AddMinutes(-10.5).Ticks.ToString());
         Start();
@@ -20,6 +20,10 @@ public class HomeTests : GameTest
         game.OfflineCoins = 5;
         Send("SDKManager", "Offline_Income_Ads");
         Assert.Equal(25, GameData.Instance.Coins);
+
+        PlayerPrefs.SetString("LoginTime", DateTime.Now.AddMinutes(-3.5).Ticks.ToString());
+        SDKManager.Instance.PlayRewardVideo(null);
+        Assert.Equal(3, game.OfflineCoins);
     }
 
     [Theory]
