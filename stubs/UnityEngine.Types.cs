@@ -38,11 +38,6 @@ namespace UnityEngine
         {
             return new Vector2(a.x + b.x, a.y + b.y);
         }
-
-        public override string ToString()
-        {
-            return "(" + x.ToString("F2") + ", " + y.ToString("F2") + ")";
-        }
     }
 
     public struct Vector3
@@ -77,11 +72,6 @@ namespace UnityEngine
         {
             return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
         }
-
-        public override string ToString()
-        {
-            return "(" + x.ToString("F2") + ", " + y.ToString("F2") + ", " + z.ToString("F2") + ")";
-        }
     }
 
     public struct Quaternion
@@ -94,9 +84,6 @@ namespace UnityEngine
 
     public struct Color
     {
-        public float r;
-        public float g;
-        public float b;
         public float a;
     }
 
@@ -395,7 +382,7 @@ namespace UnityEngine.UI
     {
         public Sprite sprite;
         public float fillAmount = 1;
-        public Color color = new Color { r = 1, g = 1, b = 1, a = 1 };
+        public Color color = new Color { a = 1 };
     }
 
     public class Text : Behaviour
