@@ -25,7 +25,7 @@ public static class Scene
         BuildPrefabs();
 
         GameObject canvas = new GameObject("Canvas");
-        GameObject ballPool = Tagged("BallPool", null, "BallPool");
+        Tagged("BallPool", null, "BallPool");
         Tagged("Explode_Effect", null, "Explode_Effect");
         Tagged("ScoreCanvas", canvas, "ScoreCanvas");
 
@@ -39,7 +39,6 @@ public static class Scene
         ufo.AddComponent<Image>();
         ufo.AddComponent<Animator>();
         ufo.AddComponent<Collider2D>();
-        ufo.AddComponent<Rigidbody2D>();
 
         GameController controller = new GameObject("GameController").AddComponent<GameController>();
         controller.ufo = ufo.AddComponent<UFOController>();
@@ -47,8 +46,8 @@ public static class Scene
         for (int i = 0; i < 4; i++)
         {
             float side = i < 2 ? -1 : 1;
-            controller.ballStartPosition.Add(Point("BallStart" + i, side * 4, 3 - i % 2, ballPool));
-            controller.ballEndPosition.Add(Point("BallEnd" + i, side * 2, 3 - i % 2, ballPool));
+            controller.ballStartPosition.Add(Point("BallStart" + i, side * 4, 3 - i % 2, null));
+            controller.ballEndPosition.Add(Point("BallEnd" + i, side * 2, 3 - i % 2, null));
         }
         controller.goldEnd_Pos = Point("GoldEnd", -2, 5, canvas);
         controller.levelTips1 = Label("LevelTips1", canvas);
