@@ -79,6 +79,11 @@ public static class Scene
         home.gameWin_LevelCleared = Label("LevelCleared", home.gameWin);
         home.gameWin_TipsToContinue = Child("TipsToContinue", home.gameWin);
 
+        foreach (GameObject tips in new[] { home.gameOver_TipsToContinue, home.gameOver_TipsToContinue_NoAds, home.gameWin_TipsToContinue })
+        {
+            tips.transform.localScale = new Vector3(0, 0, 0);
+        }
+
         home.skins = Panel("Skins", canvas);
         home.change_bg = Panel("ChangeBg", canvas);
         home.share = Panel("Share", canvas);
@@ -165,10 +170,6 @@ public static class Scene
     static GameObject Child(string name, GameObject parent)
     {
         GameObject go = new GameObject(name);
-        if (name.StartsWith("TipsToContinue"))
-        {
-            go.transform.localScale = new Vector3(0, 0, 0);
-        }
         go.transform.SetParent(parent == null ? null : parent.transform);
         return go;
     }
